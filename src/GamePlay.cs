@@ -41,6 +41,7 @@ public class GamePlay : MonoBehaviour {
 
 	void Start()
 	{
+		if (fadeOnStart && screenFade) StartCoroutine(ScreenFadeOut(fadeSpeed));
 		menuSound = GameObject.Find ("MenuSound");
 		if (menuSound) 
 		{
