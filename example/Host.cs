@@ -119,6 +119,8 @@ public static class Host
 	{
 		if (scene.buildIndex == 5)
 			Level();
+		else if (scene.buildIndex == 6)
+			EndScreen();
 	}
 
 	static void Level()
@@ -152,6 +154,17 @@ public static class Host
 		GameObject car = Part<RGSK.PlayerControl>("car").gameObject;
 		car.tag = "Player";
 		Nest(car, Part<Collider>("carBody").gameObject).tag = "PlayerCar";
+	}
+
+	static void EndScreen()
+	{
+		GameOVer over = Wire(Part<GameOVer>("GameOVer"), "timesUp", "levelCleared", "crashed", "AllLevelsCleared",
+			"rateUsScreen", "missionScreen", "loadingScreen", "localAd", "reward");
+		over.screenFade.color = new Color(1, 1, 1, 0);
+		over.loadingBar.fillAmount = 0;
+		Nest(over.loadingScreen, over.loadingBar.gameObject);
+		GameObject box = Nest(over.reward, new GameObject("rewardBox"));
+		Nest(box, Part<Text>("rewardTitle").gameObject, Part<Text>("rewardMessage").gameObject);
 	}
 
 	/// <summary>A new object named name with a T on it.</summary>
