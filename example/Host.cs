@@ -105,7 +105,7 @@ public static class Host
 			if (t.gameObject.name.EndsWith("(Clone)"))
 				shown.Add(t.gameObject.name);
 		foreach (Text t in Object.FindObjectsOfType<Text>())
-			if (t.text != "")
+			if (t.text != "" && t.color.a > 0)
 				shown.Add(t.gameObject.name + " \"" + t.text.Replace("\n", "\\n") + "\"" + (t.color.Equals(Color.white) ? "" : " " + t.color));
 		return string.Join(" | ", shown);
 	}
@@ -117,10 +117,31 @@ public static class Host
 
 	static void Build(Scene scene)
 	{
-		if (scene.buildIndex == 5)
+		if (scene.buildIndex == 1)
+			MainMenu();
+		else if (scene.buildIndex == 5)
 			Level();
 		else if (scene.buildIndex == 6)
 			EndScreen();
+	}
+
+	static void MainMenu()
+	{
+		StoryController story = Wire(Part<StoryController>("story"), "challengeRivalBtn", "startGameBtn", "hand", "logo");
+		story.fadeSpeed = 1;
+		Nest(story.gameObject, story.textLine.gameObject, story.logo, story.challengeRivalBtn, story.startGameBtn);
+		story.logo.AddComponent<Image>();
+		story.logo.AddComponent<Animator>();
+		for (int i = 1; i <= 6; i++)
+		{
+			Nest(Nest(story.map, Part<Transform>("town" + i, false).gameObject), Part<Transform>("marker" + i, false).gameObject);
+			Nest(story.races, Part<Transform>("race" + i, false).gameObject);
+		}
+
+		OtherGames other = Wire(Part<OtherGames>("otherGamesButton"));
+		Nest(other.gameObject, Part<Image>("icon").gameObject);
+		other.otherGamesData = Enumerable.Range(1, 3).Select(i => new GamesData
+			{ name = "Game " + i, link = "com.example.game" + i, icon = new Sprite { name = "icon" + i } }).ToArray();
 	}
 
 	static void Level()
