@@ -15,7 +15,7 @@ public class MenuTests : SceneTest
 		Host.Start("Sam");
 		StoryController story = Script<StoryController>();
 		List<string> captions = new List<string>();
-		for (int i = 0; i < 62; i++)
+		for (int i = 0; i < 66; i++)
 		{
 			Run("wait 0.5");
 			if (story.textLine.text != (captions.LastOrDefault() ?? ""))
