@@ -200,6 +200,7 @@ public static class Host
 	/// an object of its own, named after the field; those named in inactive start hidden.</summary>
 	static T Wire<T>(T script, params string[] inactive) where T : MonoBehaviour
 	{
+		// the menu's music is not the scene's: GamePlay finds it at Start
 		foreach (FieldInfo f in typeof(T).GetFields().Where(f => f.Name != "menuSound"))
 		{
 			bool active = !inactive.Contains(f.Name);

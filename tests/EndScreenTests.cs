@@ -6,9 +6,6 @@ using Xunit;
 /// <summary>Jobs 9 to 16: the end screen, scene 6, as the start builds it after a level.</summary>
 public class EndScreenTests : SceneTest
 {
-	static string Text(string name) => Shown(name)?.GetComponent<Text>().text;
-	static int Pref(string key) => PlayerPrefs.GetInt(key);
-
 	/// <summary>Loads the end screen with the flags that the level leaves.</summary>
 	static void End(string mode, int level, bool cleared, bool timesUp = false)
 	{

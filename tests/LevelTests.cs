@@ -6,9 +6,6 @@ using Xunit;
 /// <summary>Jobs 1 to 8: the level, scene 5, as the start builds it.</summary>
 public class LevelTests : SceneTest
 {
-	static string Text(string name) => Shown(name)?.GetComponent<Text>().text;
-	static int Pref(string key) => PlayerPrefs.GetInt(key);
-
 	[Fact]
 	public void FreeModeLevelShowsItsTrackCoinTargetAndTime()
 	{

@@ -40,4 +40,7 @@ public abstract class SceneTest
 
 	/// <summary>The active object of that name, or null.</summary>
 	protected static GameObject Shown(string name) => GameObject.Find(name);
+
+	protected static string Text(string name) => Shown(name)?.GetComponent<UnityEngine.UI.Text>().text;
+	protected static int Pref(string key) => PlayerPrefs.GetInt(key);
 }
