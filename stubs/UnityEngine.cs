@@ -90,7 +90,7 @@ namespace UnityEngine
 		internal bool awoken, started;
 
 		/// <summary>Runs the routine to its first yield now, and on in the frames after.</summary>
-		public void StartCoroutine(IEnumerator routine) { Engine.Step(new Engine.Routine { owner = this, body = routine }); }
+		public void StartCoroutine(IEnumerator routine) { Engine.Begin(this, routine); }
 	}
 
 	public class Transform : Component
@@ -252,14 +252,22 @@ namespace UnityEngine
 			m?.Invoke(s, m.GetParameters().Length == 0 ? null : args);
 		}
 
-		internal static void Step(Routine r)
+		internal static void Begin(MonoBehaviour owner, IEnumerator body)
 		{
-			routines.Remove(r);
+			Routine r = new Routine { owner = owner, body = body };
+			routines.Add(r);
+			Step(r);
+		}
+
+		static void Step(Routine r)
+		{
 			if (!r.body.MoveNext())
+			{
+				routines.Remove(r);
 				return;
+			}
 			r.until = Time.time + ((r.body.Current as WaitForSeconds)?.seconds ?? 0f);
 			r.frame = frameCount + 1;
-			routines.Add(r);
 		}
 
 		static void Kill(Object o)
@@ -278,7 +286,6 @@ namespace UnityEngine
 		internal static void Unload()
 		{
 			objects.Where(g => !g.kept && g.transform.parent == null).ToList().ForEach(Kill);
-			routines.RemoveAll(r => r.owner.destroyed);
 		}
 	}
 }
