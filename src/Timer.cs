@@ -33,6 +33,7 @@ public class Timer : MonoBehaviour
             if (GameConstantLocal.timer > 0)
             {
                 GameConstantLocal.timer -= Time.deltaTime;
+                if (GameConstantLocal.timer < 0) GameConstantLocal.timer = 0;
                 // At ten seconds or less the text turns red and its animator starts. Example: 75.4
                 // s shows as 01:15.
                 if (GameConstantLocal.timer <= 10)

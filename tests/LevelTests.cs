@@ -80,6 +80,7 @@ public class LevelTests : SceneTest
 		Assert.True(GameConstantLocal.timesUp);
 		Assert.True(GameConstantLocal.isEnd);
 		Assert.False(Script<Timer>().timeText.GetComponent<Animator>().enabled);
+		Assert.Equal("00:00", Script<Timer>().timeText.text);
 	}
 
 	[Fact]
