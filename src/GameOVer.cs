@@ -101,7 +101,7 @@ public class GameOVer : MonoBehaviour {
 		// Clearing rewardedVideoCompleted stops the 2500 coin reward from being paid again on the
 		// next frames.
 		if (AdsManagerKG.rewardedVideoCallBackReturned) {
-			RewardedVideoStatus ((AdsManagerKG.rewardedVideoCompleted));
+			RewardedVideoStatus (AdsManagerKG.rewardedVideoCompleted);
 			AdsManagerKG.rewardedVideoCompleted = false;
 		}
 
@@ -116,7 +116,7 @@ public class GameOVer : MonoBehaviour {
 		// Any other vehicle index leaves carHealthBonusInt at its field value, 0 on the first
 		// call.
 		if (PlayerPrefs.GetInt ("SelectedVehicle") == 0) {
-			carHealthBonusInt = (int)(winBonusInt * 0);
+			carHealthBonusInt = winBonusInt * 0;
 		} else if (PlayerPrefs.GetInt ("SelectedVehicle") == 1) {
 			carHealthBonusInt = (int)(winBonusInt * 0.1f);
 		} else if (PlayerPrefs.GetInt ("SelectedVehicle") == 2) {
