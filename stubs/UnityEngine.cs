@@ -96,13 +96,13 @@ namespace UnityEngine
 	public class Transform : Component
 	{
 		public Vector3 position, eulerAngles;
-		Transform up;
+		Transform parentTransform;
 		List<Transform> children = new List<Transform>();
 
 		public Transform parent
 		{
-			get { return up; }
-			set { up?.children.Remove(this); up = value; up?.children.Add(this); }
+			get { return parentTransform; }
+			set { parentTransform?.children.Remove(this); parentTransform = value; parentTransform?.children.Add(this); }
 		}
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
