@@ -3,7 +3,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 9 to 16: the end screen, scene 6, as the start builds it after a level.</summary>
+/// <summary>The end screen, scene 6, as the start builds it after a level.</summary>
 public class EndScreenTests : SceneTest
 {
 	/// <summary>Loads the end screen with the flags that the level leaves.</summary>

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 1 to 8: the level, scene 5, as the start builds it.</summary>
+/// <summary>The level, scene 5, as the start builds it.</summary>
 public class LevelTests : SceneTest
 {
 	[Fact]

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 17 and 18: the main menu, scene 1, as the start builds it.</summary>
+/// <summary>The main menu, scene 1, as the start builds it.</summary>
 public class MenuTests : SceneTest
 {
 	static int Parts(GameObject g) => Enumerable.Range(0, g.transform.childCount).Count(i => g.transform.GetChild(i).gameObject.activeSelf);
